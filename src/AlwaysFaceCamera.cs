@@ -1,0 +1,12 @@
+/*
+ * Each frame, points this object at the main camera using an inverted up vector.
+ */
+using UnityEngine;
+
+public class AlwaysFaceCamera : MonoBehaviour {
+
+	// Update is called once per frame
+	void Update () {
+        transform.LookAt(Camera.main.transform.transform.position, -Vector3.up);
+	}
+}

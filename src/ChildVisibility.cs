@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ChildVisibility : MonoBehaviour {
+
+    void OnBecameInvisible() {
+        print("Gone!");
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class DragonSetup : MonoBehaviour {
+
+    public ColorPicker colorPicker;
+
+    public TrailPicker trailPicker;
+
+
+    void OnEnable() {
+        colorPicker.SelectColor(ColorPicker.baseHue);
+        colorPicker.SelectChildColor(ColorPicker.baseChildHue);
+
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TimedDestroy : MonoBehaviour {
+
+    public float destroyTime = 1f;
+
+    void Start () {
+        Destroy (gameObject, destroyTime);
+    }
+}
