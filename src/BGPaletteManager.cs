@@ -67,6 +67,23 @@ public class BGPaletteManager : MonoBehaviour {
 
     public void ChangePaletteToTimeOfDay()
     {
+        if (currentTimeOfDay == TimeOfDay.Night)
+        {
+            TimeOfDayManager.timeOfDay = 0f;
+        }
+        if (currentTimeOfDay == TimeOfDay.Dawn)
+        {
+            TimeOfDayManager.timeOfDay = 0.25f;
+        }
+        if (currentTimeOfDay == TimeOfDay.Day)
+        {
+            TimeOfDayManager.timeOfDay = 0.5f;
+        }
+        if (currentTimeOfDay == TimeOfDay.Dusk)
+        {
+            TimeOfDayManager.timeOfDay = 0.75f;
+        }
+        TimeOfDayManager.timeOfDayManager.UpdateColors();
     }
 
     /// <summary>

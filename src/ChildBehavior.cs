@@ -52,7 +52,7 @@ public class ChildBehavior : MonoBehaviour
 
     IEnumerator OnTriggerEnter2D(Collider2D col)
     {
-        if (thisTransform.parent == null && col.tag == "CityWall" && StageManager.stageManager.currentArea == StageManager.CharacterArea.City)
+        if (thisTransform.parent == null && col.tag == "CityWall" && StageManager.stageManager.currentArea == Area.City)
         {
             yield return new WaitForSeconds(delayBeforeGameOver);
             GameObject.FindWithTag("GameManager").GetComponent<GameManager>().GameOver();
@@ -79,7 +79,7 @@ public class ChildBehavior : MonoBehaviour
             thisAnimator.Play("childFallAnimation2", 0, 0f);
             repeatAnimation.StopAllCoroutines();
             repeatAnimation.enabled = false;
-            PointerBehavior.instance.SetActive(true);
+            DragonHit.instance.pointer.SetActive(true);
             transform.parent = null;
             rb.isKinematic = false;
             Vector3 throwDirection = new Vector3();
@@ -123,7 +123,7 @@ public class ChildBehavior : MonoBehaviour
             canBeCaught = false;
             thisAnimator.Play("childCaught", 0, 0.9f);
             repeatAnimation.enabled = true;
-            PointerBehavior.instance.SetActive(false);
+            DragonHit.instance.pointer.SetActive(false);
             rb.isKinematic = true;
             transform.rotation = new Quaternion();
             PlaceInChildSeat();

@@ -56,7 +56,7 @@ public class CollectableManager : MonoBehaviour {
 
     Vector3 GetRandomSpawnPoint()
     {
-        Vector3 randomSpawnPoint = new Vector3();
+        Vector3 randomSpawnPoint = new Vector3(Random.Range(xSpawnRange.x, xSpawnRange.y), Random.Range(ySpawnRange.x, ySpawnRange.y), Random.Range(zSpawnRange.x, zSpawnRange.y));
         return randomSpawnPoint;
     }
 }

@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.Advertisements;
-using TORVONO;
+using KHD;
 
 public class GameManager : MonoBehaviour
 {

@@ -11,6 +11,10 @@ public class GameStats : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		Debug.Log("GameStats");
+		dragnorbsCollected = PlayerPrefs.GetInt("totalDragnorbsCollected");
+		enemiesDestroyed = PlayerPrefs.GetInt("totalEnemiesDestroyed");
+		totalTimePlayed = PlayerPrefs.GetFloat("totalTimePlayed");
+		fastestSpeedEver = PlayerPrefs.GetInt("fastestSpeedEver");
 	}
 
 	public static float GetTotalTimePlayed()

@@ -68,6 +68,7 @@ public class ScoreManager : MonoBehaviour
 
     public void SpawnExit() //this is called when the level is complete 
     {
+        stageManager.currentStage.isReadyForStageTransition = true;
         if (spawnEndLevelBoostRing)
         {
             if (stageManager.currentArea != Area.TheAfter)

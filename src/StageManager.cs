@@ -340,7 +340,7 @@ public class StageManager : MonoBehaviour {
     }
 
     public void ToggleNewGamePlus () {
-
+        NewGamePlusManager.instance.isNewGamePlus = !NewGamePlusManager.instance.isNewGamePlus;
     }
 
 

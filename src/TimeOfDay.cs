@@ -1,0 +1,10 @@
+/*
+ * The four groups of background objects BGPaletteManager switches between.
+ */
+public enum TimeOfDay
+{
+    Dawn,
+    Day,
+    Dusk,
+    Night
+}
