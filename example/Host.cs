@@ -114,8 +114,8 @@ namespace Example
                 Say("  " + type.Name + (c is Behaviour b ? " enabled=" + b.enabled : c is Renderer r ? " enabled=" + r.enabled : ""));
                 for (var ty = type; ty != typeof(MonoBehaviour) && ty != typeof(Behaviour) && ty != typeof(Component); ty = ty.BaseType)
                 {
-                    foreach (var f in ty.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-                        Say("    " + f.Name + " = " + Format(f.GetValue(c)));
+                    foreach (var f in ty.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral) Say("    " + (f.IsStatic ? "static " : "") + f.Name + " = " + Format(f.GetValue(c)));
                     foreach (var p in ty.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                     {
                         if (p.GetIndexParameters().Length > 0 || !p.CanRead || p.PropertyType == typeof(Matrix4x4) || p.Name == "material" || p.Name == "mesh") continue;

@@ -31,6 +31,8 @@ namespace Example
         static PauseScreenBehavior pauseScreenBehavior;
         static MenuManager menuManager;
         static MultiplierBehavior multiplier;
+        static SpiritRush.Purchaser purchaser;
+        static Achievements achievements;
         static SpriteRenderer headSprite, eyelid, childSprite;
         static TrailRenderer dragonTrail;
         static Text timerText, timeLabel;
@@ -110,8 +112,8 @@ namespace Example
             Add<GameStats>(Go("GameStats"));
             Add<TrackLogins>(Go("TrackLogins"));
             Add<TargetFPS>(Go("TargetFPS"));
-            Add<SpiritRush.Purchaser>(Go("Purchaser"));
-            Add<Achievements>(Go("Achievements"));
+            purchaser = Add<SpiritRush.Purchaser>(Go("Purchaser"));
+            achievements = Add<Achievements>(Go("Achievements"));
             Add<ChartboostInit>(Go("ChartboostInit"));
             Add<GoToWebsite>(Go("GoToWebsite"), g => { g.AppleURL = "https://example.com/ios"; g.AndroidURL = "https://example.com/android"; });
 
@@ -257,6 +259,8 @@ namespace Example
             });
             Btn("Restart", elhGo, () => gameManager.RestartGame(true));
             Btn("Restart With Menu", elhGo, gameManager.RestartGameWithMenuOpen);
+            Btn("Leaderboard Button", elhGo, achievements.ShowLeaderboard);
+            Btn("Achievements Button", elhGo, achievements.ShowAchievements);
             Add<ContinueHUD>(continueScreen, c => { c.scoreText = Label("Continue Score", continueScreen); c.highScoreText = Label("Continue High Score", continueScreen); });
             Btn("Watch Ad", continueScreen, () => elh.ShowUnityVideoAd(0));
             Btn("No Thanks", continueScreen, () => elh.SetHasUsedContinue(true), () => elhGo.SetActive(true));
@@ -379,6 +383,14 @@ namespace Example
                 t.UnselectedColor = new Color(0.5f, 0.5f, 0.5f);
             });
             gameManager.customizeMenuPlayButtonIcon = Ui("Play Icon", menuGo, false);
+
+            // The store's buttons: each asks the billing service (which answers unpaid).
+            var store = Ui("Store", menuGo);
+            Btn("Remove Ads", store, purchaser.BuyTurnOffAds);
+            Btn("Buy 100k Dragnorbs", store, purchaser.Buy100kDragnorbs);
+            Btn("Buy 300k Dragnorbs", store, purchaser.Buy300kDragnorbs);
+            Btn("Buy 1 Million Dragnorbs", store, purchaser.Buy1MillionDragnorbs);
+            Btn("Restore Purchases", store, purchaser.RestorePurchases);
         }
     }
 }

@@ -138,6 +138,7 @@ namespace GooglePlayGames
         public static void InitializeInstance(BasicApi.PlayGamesClientConfiguration config) => instance = new PlayGamesPlatform();
         public static PlayGamesPlatform Activate()
         {
+            if (DebugLogEnabled) UnityEngine.Debug.Log("[play games] activated as the social platform");
             UnityEngine.Social.Active = Instance;
             return Instance;
         }
