@@ -138,9 +138,10 @@ namespace Example
                 m.mountainMoveToPoint = moveTo.transform; m.lightning = Go("lightning", ch, active: false); m.rain = Go("rain", ch, active: false);
                 m.followPointMovement = new Vector3(1, 0.267f, 0); m.distanceBetweenSegments = new Vector3(40, 10.7f, 0); m.followSpeedFactor = 0.5f;
             });
-            Add<MountainBossBattleManager>(Go("MountainBossBattleManager", ch), b => b.timeUntilBattle = 15f);
+            Add<MountainBossBattleManager>(Go("MountainBossBattleManager", ch), b => { b.timeUntilBattle = 15f; b.hasStarted = true; });
             var choke = camera.GetComponent<MountainChokePointCamFollow>();
             choke.startPoint = Go("chokeStart", ch, 0, 0).transform;
+            choke.startPoint.localPosition = new Vector3(0, 0, -10);
             choke.endPoint = Go("chokeEnd", ch, 60, 16).transform;
 
             // City: the walls that end the game for a falling child.
@@ -154,7 +155,7 @@ namespace Example
                 var link = Go("afterburn " + i, afterburn);
                 Sprite(link, "afterburn");
                 var a = Add<Afterburn>(link, x => { x.isFirstAfterburn = i == 0; x.followTarget = previous?.transform ?? dragon.transform; x.menuManager = menuManager; });
-                if (i == 0) Add<LookAt2D>(link, l => l.searchForDragon = false);
+                if (i == 0) { Add<LookAt2D>(link, l => l.searchForDragon = false); Add<TimedDestroy>(link, t => t.destroyTime = 8f); }
                 previous = link;
             }
             Place(burstPrefab, previous, "afterburn burst", 0, 0);
