@@ -138,7 +138,7 @@ namespace Example
                 case float f: return f.ToString("0.###", CultureInfo.InvariantCulture);
                 case IEnumerable e when depth < 1:
                     var items = e.Cast<object>().ToList();
-                    return "[" + string.Join(", ", items.Take(12).Select(x => Format(x, depth + 1))) + (items.Count > 12 ? ", …" : "") + "]";
+                    return "[" + string.Join(", ", items.Take(12).Select(x => Format(x, depth + 1))) + (items.Count > 12 ? ", … (" + items.Count + " items)" : "") + "]";
                 case IEnumerable _: return v.GetType().Name;
             }
             var type = v.GetType();
