@@ -183,7 +183,7 @@ namespace Example
             var elder = Go("Elder Dragon", after.stageContainer, 20, 10, "ElderDragon");
             Circle(elder, 2f);
             Sprite(Go("body", elder), "elderDragon");
-            Add<ElderDragonBehavior>(elder, e => { e.levelCompletionCoin = after.levelCompletionCoin; e.defeatElderDragonSfx = Clip("elderDefeat"); e.hurtSfx = Clip("elderHurt"); });
+            Add<ElderDragonBehavior>(elder, e => { e.levelCompletionCoin = after.levelCompletionCoin; e.rotateSpeed = 2f; e.defeatElderDragonSfx = Clip("elderDefeat"); e.hurtSfx = Clip("elderHurt"); });
 
             zoneMarkers = Go("Zone Markers", active: false);
             collectableManager.zoneTransition.zoneTransition = zoneMarkers;
@@ -221,7 +221,7 @@ namespace Example
             var bossTrigger = Go("segmentTrigger", mountainSideBoss, 30, 8);
             Box(bossTrigger, 1, 20);
             Add<MountainSegmentTrigger>(bossTrigger, t => { t.segmentLength = 40; t.mountainSegment = mountainSide; });
-            var boss = Go("Mountain Boss", mountainSideBoss, -12, 0, "ChaseBoss");
+            var boss = Go("Mountain Boss", mountainSideBoss, -16, 0, "ChaseBoss");
             Circle(boss, 3f);
             Sprite(boss, "mountainBoss");
             Add<LookAt2D>(boss, l => l.isLookingAtTarget = false);
@@ -235,8 +235,10 @@ namespace Example
 
             mountainTop = Go("mountainTop");
             Sprite(mountainTop, "mountainTop");
-            Go("changeToAllRangeMode", mountainTop, 20, 0);
-            Go("cameraBoundsStartPoint", mountainTop, 0, 0);
+            // ChaseSceneManager puts the top (224, 167) past its segment grid; after the boss segment
+            // these offsets bring its all-range point and bounds centre to the choke point's end (60, 16).
+            Go("changeToAllRangeMode", mountainTop, -204, -161.7f);
+            Go("cameraBoundsStartPoint", mountainTop, -204, -161.7f);
             Prefab(mountainTop);
         }
 
