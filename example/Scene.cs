@@ -188,7 +188,6 @@ namespace Example
             childSprite = Sprite(child, "child");
             Add<ChildVisibility>(child);
             childBehavior.dangerGlow = Go("Danger Glow", child);
-            dragonHit.childBehavior = childBehavior;
             var childTimerGo = Go("Child Timer", child, 0, 1);
             Add<TextMesh>(childTimerGo);
             childTimer = Add<ChildTimer>(childTimerGo);
