@@ -178,6 +178,7 @@ namespace Example
 
             child = Go("Child", dragon, -0.6f, 0.5f, "Child");
             var childBehavior = Add<ChildBehavior>(child, c => c.childSeating = seat.transform);
+            dragonHit.childBehavior = childBehavior;
             Anim(child, "childIdle", ("childIdle", 1f), ("childFallAnimation2", 1f), ("childCaught", 1f));
             Add<RepeatAnimationAtRandomInterval>(child, r => r.animToPlay = "childIdle");
             Body(child);

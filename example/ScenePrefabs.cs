@@ -194,7 +194,7 @@ namespace Example
             Circle(flower, 0.8f);
             Drops(flower, 0, 4);
             var stem = Go("stem", flower);
-            var petal = Go("petal", stem, tag: "EnemyDragon");
+            var petal = Go("flowerPetal", stem, tag: "EnemyDragon");
             Sprite(petal, "petal");
             Circle(petal, 0.4f);
             Drops(petal, 0, 1);

@@ -176,7 +176,9 @@ namespace Example
             Anim(galaxy, null, ("galaxyAnimation", 1f));
             Add<GalaxyBehavior>(galaxy);
 
+            // No enemy spawn points: its clusters appear at the origin, where the bosses pace the dragon.
             solar.enemies.enemies = new[] { Kind(bossDragon, 1, 1, 1, 1), Kind(forwardDragon, 2, 3, 1, 2) };
+            solar.enemies.enemySpawnPoints = new Transform[0];
 
             // The After: the elder dragon circles the dragon; its death opens the exit.
             after.isSpawningEnemies = false;
