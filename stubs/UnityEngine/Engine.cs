@@ -183,8 +183,11 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is GameObject go)
             {
+                // As in Unity, the parent's OnDestroy runs before its children's, with the
+                // transforms still in place; a child it detaches there is not destroyed with it.
+                foreach (var c in go.components.ToArray()) if (!(c is Transform)) DestroyComponent(c);
                 foreach (var child in go.transform.children.ToArray()) DestroyNow(child.go);
-                foreach (var c in go.components.ToArray()) DestroyComponent(c);
+                DestroyComponent(go.transform);
                 go.transform.parentTransform?.children.Remove(go.transform);
                 go.transform.parentTransform = null;
                 objects.Remove(go);
