@@ -173,6 +173,9 @@ namespace Example
             Box(head, 0.8f, 0.8f);
             Body(head);
             seat = Go("Seat", dragon, -0.6f, 0.5f);
+            // The exit pointer shares the child pointer's tag and comes first: DragonHit takes the child's
+            // (the one active at its Start) and hides the exit pointer when the coin is taken.
+            Sprite(Go("Exit Pointer", dragon, tag: "TargetPointer", active: false), "exitArrow");
             Add<TargetPointer>(Go("TargetPointer", dragon, tag: "TargetPointer"));
             for (int i = 0; i < 3; i++) Add<TrailRenderer>(Go("Trail " + i, dragon, active: i == 0));
             Go("Vista Glow", dragon, active: false);
@@ -209,10 +212,8 @@ namespace Example
             var dragnorbsIcon = Img("Dragnorbs Icon", hud).gameObject;
             var best = Label("Best Score Text", hud, "").gameObject;
             var ready = Label("Ready For Next Stage", hud, "Find the coin!", false).gameObject;
-            var exitPointer = Go("Exit Pointer", dragon, active: false);
-            Sprite(exitPointer, "exitArrow");
             scoreManager.readyForNextStageUI = ready;
-            scoreManager.pointer = exitPointer;
+            scoreManager.pointer = dragon.transform.Find("Exit Pointer").gameObject;
             scoreManager.scoreText = scoreText;
             scoreManager.dragnorbsCollectedText = dragnorbsText;
             var bgText = Ui("BG Text", hud);
