@@ -247,7 +247,7 @@ namespace UnityEngine
                 if (IsEngine(t)) continue;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !Serializable(f.FieldType)) continue;
+                    if (!Saved(f, false)) continue;
                     var v = f.GetValue(o);
                     if (v == null) f.SetValue(o, v = NewIfSerializable(f.FieldType, depth));
                     if (v != null && !(v is Object) && !IsEngine(v.GetType()) && v.GetType().IsClass && !(v is string) && !(v is IList) && depth < 7)
@@ -266,12 +266,17 @@ namespace UnityEngine
                 bool engine = IsEngine(t);
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
-                    if (!engine && !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !engine && !Serializable(f.FieldType)) continue;
+                    if (!Saved(f, engine)) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map, depth));
                 }
             }
         }
+
+        /// <summary>Whether the serializer keeps the field: an engine type's every field, else a public or
+        /// [SerializeField] field of a serializable type; never a [NonSerialized] or readonly one.</summary>
+        static bool Saved(FieldInfo f, bool engine) =>
+            !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly
+            && (engine || (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType));
 
         static bool Serializable(Type t)
         {
