@@ -19,7 +19,6 @@ public class GameOverTests : IDisposable
         Achievements.openingApp = true;
     }
 
-    static string Text(string name) => Run.Get<Text>(name).text;
     static bool Shown(string name) => EngineHost.Find(name).activeInHierarchy;
     static int Count(string line) => EngineHost.Log.Count(l => l.Contains(line));
 
@@ -49,8 +48,8 @@ public class GameOverTests : IDisposable
         Assert.True(Shown("Game Over Fade"));
         Assert.False(Shown("Dragon"));
         Assert.False(Shown("EndLevelHUD"));
-        Assert.Equal("Score: 300", Text("Continue Score"));
-        Assert.Equal("High Score: 300", Text("Continue High Score"));
+        Assert.Equal("Score: 300", Run.Text("Continue Score"));
+        Assert.Equal("High Score: 300", Run.Text("Continue High Score"));
         Assert.Equal(300, ScoreManager.GetHighScore());
 
         host.Do("click Watch Ad");
@@ -60,13 +59,13 @@ public class GameOverTests : IDisposable
         host.Do("click No Thanks");
         Assert.False(Shown("Continue Screen"));
         Assert.Equal(new[] { "3", "300", "0", "0", "00' 03''" }, EndLevelHUD.elh.results.Select(t => t.text));
-        Assert.Equal("Best Score\t300", Text("High Score"));
-        Assert.Contains(Text("Phrase"), EndLevelHUD.elh.gameOverPhrases);
+        Assert.Equal("Best Score\t300", Run.Text("High Score"));
+        Assert.Contains(Run.Text("Phrase"), EndLevelHUD.elh.gameOverPhrases);
         Assert.Equal(3, PlayerPrefs.GetInt("totalDragnorbsCollected"));
         Assert.Equal(3.48f, PlayerPrefs.GetFloat("totalTimePlayed"), 2);
         Assert.Equal((int)DragonMovement.instance.topSpeed, PlayerPrefs.GetInt("fastestSpeedEver"));
         Assert.True(Run.Logged("Rewarded 10 dragnorbs."));
-        Assert.Equal("13", Text("Current Dragnorbs"));
+        Assert.Equal("13", Run.Text("Current Dragnorbs"));
         Assert.True(Shown("Dragnorb Redirect"));
         Assert.True(Run.Logged("[analytics] Game Session {Session Time=3.48"));
         Assert.True(Run.Logged("Not showing interstitial."));
@@ -121,8 +120,8 @@ public class GameOverTests : IDisposable
         host.Do("click Pause");
         Assert.Equal(0f, Time.timeScale);
         Assert.True(Shown("Pause Screen"));
-        Assert.Equal("300", Text("Pause Score"));
-        Assert.Equal(Mathf.Ceil(childTimer.timeLeft).ToString(), Text("Pause Child Time"));
+        Assert.Equal("300", Run.Text("Pause Score"));
+        Assert.Equal(Mathf.Ceil(childTimer.timeLeft).ToString(), Run.Text("Pause Child Time"));
         Assert.True(childTimer.timeLeft < 9);
         float timeLeft = TimerBehavior.timerBehavior.timeLeft;
         host.Do("frames 1");
@@ -133,7 +132,7 @@ public class GameOverTests : IDisposable
 
         host.Do("click watchAdToRestoreChildTimer");
         Assert.Equal(childTimer.startingTime, childTimer.timeLeft);
-        Assert.Equal("10", Text("Pause Child Time"));
+        Assert.Equal("10", Run.Text("Pause Child Time"));
         Assert.False(Shown("watchAdToRestoreChildTimer") || Shown("Block") || Shown("plus"));
 
         host.Do("click Pause");
@@ -180,7 +179,7 @@ public class GameOverTests : IDisposable
         host.Do("seconds 2");
         host.Do("click Play");
         TimerRunsOut(host);
-        Assert.Equal("High Score: 5,000", Text("Continue High Score"));
+        Assert.Equal("High Score: 5,000", Run.Text("Continue High Score"));
         host.Do("click No Thanks");
         Assert.Equal(5000, ScoreManager.GetHighScore());
         Assert.Equal(50, PlayerPrefs.GetInt("fastestSpeedEver"));

@@ -15,7 +15,6 @@ public class MenuTests
     void Menu(params string[] calls) { foreach (var call in calls) Do("call MenuManager " + call); }
     static GameObject Go(string name) => EngineHost.Find(name);
     static bool On(params string[] names) => names.All(n => Go(n).activeSelf);
-    static string Text(string name) => Run.Get<Text>(name).text;
     static void Near(Vector3 a, Vector3 b) => Assert.True(Vector3.Distance(a, b) < 0.01f);
     static string Active(GameObject[] all) => string.Concat(all.Select(g => g.activeSelf ? 'T' : 'F'));
     static float Hue(string name) => Run.Get<Renderer>(name).sharedMaterial.GetFloat("_HueShift");
@@ -26,7 +25,7 @@ public class MenuTests
         OpenMenu();
         var pop = Run.Get<CharacterSelectPopUp>("MenuManager");
         Menu("OpenRidersMenu");
-        Assert.True(pop.isShowing && On("Riders Grid") && !On("Dragon Grid") && pop.ridersSelected.enabled && Text("Menu Header") == "RIDERS");
+        Assert.True(pop.isShowing && On("Riders Grid") && !On("Dragon Grid") && pop.ridersSelected.enabled && Run.Text("Menu Header") == "RIDERS");
         Assert.Equal("Riders Grid", pop.gridScrollRect.content.name);
         Assert.Equal("titleSlideIn", Run.Get<Animator>("MenuManager").currentState);
         Near(new Vector3(3, 0, -10), Camera.main.transform.position);
@@ -68,7 +67,7 @@ public class MenuTests
         Assert.Equal(120f, day.fullDayCycleTime);
 
         Do("click Day Cycle");
-        Assert.True(Text("Day Cycle Label") == "Dusk" && On("Dusk Objects") && !On("Day Objects"));
+        Assert.True(Run.Text("Day Cycle Label") == "Dusk" && On("Dusk Objects") && !On("Day Objects"));
         Assert.Equal(palette.colorPalette.Evaluate(0.75f), sky.color);
         Do("call Child ChangePaletteToDanger", "click Day Cycle");
         Assert.Equal(palette.dangerColorPalette.Evaluate(0), sky.color);
@@ -146,7 +145,7 @@ public class MenuTests
             Do("call GoToWebsite OpenURL");
             Assert.True(Run.Logged("Opening URL: https://example.com/" + url));
         }
-        Assert.Equal("version " + Application.version, Text("DisplayVersion"));
+        Assert.Equal("version " + Application.version, Run.Text("DisplayVersion"));
         Assert.Equal(60, Application.targetFrameRate);
         Do("call StageManager SetStage City");
         var title = Run.Get<Text>("titleText");
@@ -195,7 +194,7 @@ public class MenuTests
         foreach (var (time, clock) in new[] { ("Dusk", 0.75f), ("Night", 0f), ("Dawn", 0.25f), ("Day", 0.5f) })
         {
             Do("click Day Cycle");
-            Assert.True(Text("Day Cycle Label") == time && TimeOfDayManager.timeOfDay == clock);
+            Assert.True(Run.Text("Day Cycle Label") == time && TimeOfDayManager.timeOfDay == clock);
             Assert.Equal(new[] { time }, Enum.GetNames(typeof(TimeOfDay)).Where(n => On(n + " Objects")));
         }
         var areas = Run.Get<AreaManager>("manager_area_enemy");

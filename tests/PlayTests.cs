@@ -16,7 +16,6 @@ public class PlayTests
         return host;
     }
     static DragonMovement Dragon => DragonMovement.instance;
-    static string Text(string name) => Run.Get<Text>(name).text;
 
     [Fact]
     public void J1_PlayStartsTheRun()
@@ -28,12 +27,12 @@ public class PlayTests
         host.Do("seconds 0.5");
         Assert.Equal(Dragon.moveSpeed, Dragon.currentMoveSpeed, 2);
         Assert.Equal(119.5f, TimerBehavior.timerBehavior.timeLeft, 2);
-        Assert.Equal("120", Text("Timer"));
+        Assert.Equal("120", Run.Text("Timer"));
         Assert.True(Run.Logged("Current area set to Forest"));
         Assert.True(GameManager.gameManager.gameHasStarted);
         Assert.Null(Dragon.transform.parent);
         Assert.True(Camera.main.GetComponent<Follow>().enabled);
-        Assert.Equal("Best 2,600", Text("Best Score Text"));
+        Assert.Equal("Best 2,600", Run.Text("Best Score Text"));
         Assert.False(EngineHost.Find("Main Menu").activeSelf);
     }
 
@@ -75,8 +74,8 @@ public class PlayTests
     {
         var host = Play();
         host.Do("seconds 0.9");
-        Assert.Equal("300", Text("Score Text"));
-        Assert.Equal("3", Text("Dragnorbs Text"));
+        Assert.Equal("300", Run.Text("Score Text"));
+        Assert.Equal("3", Run.Text("Dragnorbs Text"));
         Assert.True(Run.Logged("[sound] dragnorbGet on SFXPitchShift at pitch 1.20"));
         Assert.True(Run.Get<Transform>("Head").localScale.x > 1f);
         host.Do("seconds 0.5");

@@ -9,7 +9,6 @@ public class ProgressTests
 {
     static StageManager Stages => StageManager.stageManager;
     static DragonMovement Dragon => DragonMovement.instance;
-    static string Text(string name) => Run.Get<Text>(name).text;
     static void FinishStage(Host host) => host.Do("call ScoreManager SetScore " + Stages.scoreNeededToCompleteLevel);
     /// <summary>Boosts into the target, then waits in the middle of the stage.</summary>
     static void BoostInto(Host host, Component target)
@@ -75,9 +74,9 @@ public class ProgressTests
         var results = EngineHost.Find("ResultsScreen");
         Assert.True(results.activeSelf && Run.Logged("Level complete!"));
         host.Do("seconds 2.5");
-        Assert.Equal(Run.Get<PickUpCollectables>("Head").dragnorbsCollected.ToString(), Text("Stat 1 Number"));
-        Assert.Equal((int)Dragon.topSpeed + " mph", Text("Stat 2 Number"));
-        Assert.Equal("1", Text("Stat 3 Number"));
+        Assert.Equal(Run.Get<PickUpCollectables>("Head").dragnorbsCollected.ToString(), Run.Text("Stat 1 Number"));
+        Assert.Equal((int)Dragon.topSpeed + " mph", Run.Text("Stat 2 Number"));
+        Assert.Equal("1", Run.Text("Stat 3 Number"));
         host.Do("seconds 3");
         Assert.Equal(Area.Vista, Stages.currentArea);
         host.Do("seconds 2");

@@ -11,7 +11,7 @@ using Xunit;
 
 static class Run
 {
-    static string Prefs() => Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+    public static string Prefs() => Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 
     /// <summary>The game's scene through the start program's host.</summary>
     public static Host Scene(RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
@@ -28,5 +28,6 @@ static class Run
     }
 
     public static T Get<T>(string name) => EngineHost.Find(name).GetComponent<T>();
+    public static string Text(string name) => Get<UnityEngine.UI.Text>(name).text;
     public static bool Logged(string text) => EngineHost.Log.Any(l => l.Contains(text));
 }

@@ -36,7 +36,6 @@ public class ServiceTests
     static int Line(string text) => EngineHost.Log.FindIndex(l => l.Contains(text));
     static string[] Returns() => EngineHost.Log.Where(l => l.Contains("Returned After")).ToArray();
     static void InstalledDaysAgo(int days) => PlayerPrefs.SetString("installDate", TrackLogins.DateTimeToString(DateTime.Now.AddDays(-days)));
-    static string TempPrefs() => Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N") + ".txt");
 
     [Fact]
     public void J19_SignInAtStartThenAGameOverPostsTheScoreAndItsMilestones()
@@ -96,7 +95,7 @@ public class ServiceTests
     [Fact]
     public void J22_TheInstallDateIsSavedAndADayLaterTheReturnIsLoggedWithTheSavedTotals()
     {
-        var prefs = TempPrefs();
+        var prefs = Run.Prefs();
         Launch(prefs: prefs).Do("frames 1");
         Assert.True(Run.Logged("First time playing."));
         Assert.InRange((DateTime.Now - TrackLogins.StringToDateTime(PlayerPrefs.GetString("installDate"))).TotalMinutes, 0, 1);
@@ -173,7 +172,7 @@ public class ServiceTests
     [Fact]
     public void EachReturningPlayerEventIsLoggedOnceEvenAcrossLaunches()
     {
-        var prefs = TempPrefs();
+        var prefs = Run.Prefs();
         Launch(prefs: prefs).Do("frames 1");
         InstalledDaysAgo(30);
         Launch(prefs: prefs).Do("frames 1");
