@@ -1,7 +1,6 @@
 // J19–J22 (services: sign-in and boards, purchases, interstitials, returning players) through the
 // scene, then the rules under them.
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Example;
