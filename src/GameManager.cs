@@ -155,7 +155,7 @@ public class GameManager : MonoBehaviour
 
 	public void ContinueGame () 
 	{
-		ChildTimer childTimer = FindObjectOfType(typeof(ChildTimer)) as ChildTimer;
+		ChildTimer childTimer = EndLevelHUD.elh.childTimer;
 		childTimer.timeLeft = childTimer.startingTime;
 		childTimer.isCountingDown = false;
 		EndLevelHUD.elh.hasUsedContinue = true;

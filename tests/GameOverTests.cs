@@ -170,6 +170,20 @@ public class GameOverTests : IDisposable
     }
 
     [Fact]
+    public void AWatchedAdAfterTheLevelTimerRanOutContinuesThenEndsInTheResults()
+    {
+        var host = TimerRunsOut(PlayTests.Play(RuntimePlatform.Android));
+        host.Do("click Watch Ad");
+        Assert.True(Run.Logged("Resetting player settings after watching a video ad."));
+        host.Do("seconds 4");
+        Assert.False(Run.Logged("Exception"));
+        Assert.Equal(2, Count("Score submission"));
+        Assert.True(Shown("EndLevelHUD"));
+        Assert.False(Shown("Continue Screen"));
+        Assert.Equal("300", Run.Text("Result Score"));
+    }
+
+    [Fact]
     public void ARunBelowTheSavedRecordsKeepsThemAndTheExplainerShowsOnlyOnce()
     {
         var host = Run.Scene();

@@ -325,7 +325,9 @@ namespace UnityEngine.Events
         public void RemoveAllListeners() => listeners.Clear();
         public void Invoke()
         {
-            foreach (var l in listeners.ToList()) l();
+            foreach (var l in listeners.ToList())
+                try { l(); }
+                catch (Exception e) { Engine.LogException(e); }
         }
     }
 }
