@@ -71,7 +71,7 @@ namespace Example
             int taken = 0;
             foreach (var mb in go.GetComponents<MonoBehaviour>())
             {
-                var m = EngineHost.FindMethod(mb.GetType(), method);
+                var m = EngineHost.FindMethod(mb.GetType(), method, arg != null);
                 if (m == null) continue;
                 taken++;
                 var ps = m.GetParameters();

@@ -18,7 +18,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
         internal static bool loading;
         internal static double time, unscaledTime, deltaTime;
         internal static int frameCount;
@@ -75,18 +75,22 @@ namespace UnityEngine
         }
 
         // ---- messages ----
-        internal static MethodInfo FindMethod(Type type, string name)
+        // With an argument the overload with one parameter is taken, without one the one with none,
+        // then one whose parameter has a default.
+        internal static MethodInfo FindMethod(Type type, string name, bool hasArg = false)
         {
-            if (methods.TryGetValue((type, name), out var found)) return found;
+            if (methods.TryGetValue((type, name, hasArg), out var found)) return found;
             for (var t = type; found == null && t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1);
-            return methods[(type, name)] = found;
+                    .Where(m => m.Name == name && m.GetParameters().Length <= 1)
+                    .OrderBy(m => m.GetParameters().Length == (hasArg ? 1 : 0) ? 0 : m.GetParameters().Any(p => p.HasDefaultValue) ? 1 : 2)
+                    .FirstOrDefault();
+            return methods[(type, name, hasArg)] = found;
         }
         internal static bool Call(Component c, string name, object arg = null, bool hasArg = false)
         {
             if (!(c is MonoBehaviour mb)) return false;
-            var m = FindMethod(c.GetType(), name);
+            var m = FindMethod(c.GetType(), name, hasArg);
             if (m == null) return false;
             var ps = m.GetParameters();
             object[] args = ps.Length == 0 ? null
@@ -350,7 +354,7 @@ namespace UnityEngine
             Engine.objects.Where(g => g.name == name).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
         /// <summary>Sends a message by name to every behaviour on the object; the number that took it.</summary>
         public static int SendMessage(GameObject go, string method, object arg, bool hasArg) => Engine.SendMessage(go, method, arg, hasArg);
-        public static MethodInfo FindMethod(Type type, string method) => Engine.FindMethod(type, method);
+        public static MethodInfo FindMethod(Type type, string method, bool hasArg) => Engine.FindMethod(type, method, hasArg);
         public static void Quit()
         {
             foreach (var go in Engine.ActiveObjects()) Engine.SendMessage(go, "OnApplicationQuit", null, false);
