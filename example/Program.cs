@@ -22,7 +22,12 @@ namespace Example
             TextReader input = script == null ? Console.In : new StreamReader(script);
             string line;
             while ((line = input.ReadLine()) != null)
-                if (!host.Do(line)) break;
+                try { if (!host.Do(line)) break; }
+                // A key or an argument that does not parse is named, and the run goes on.
+                catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException || e is InvalidCastException)
+                {
+                    Console.WriteLine("Cannot read " + line.Trim() + ": " + e.Message);
+                }
         }
     }
 }
