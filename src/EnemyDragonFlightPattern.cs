@@ -24,6 +24,7 @@ public class EnemyDragonFlightPattern : MonoBehaviour {
 
 	// The brains to direct the dragon's movement.
 	IEnumerator StartPatterns () {
+		if (patterns.Length == 0) yield break;
 		while (true) {
 			for (int i = 0; i < patterns.Length; i++) {
 				// Set the transform depending on the starting direction.
