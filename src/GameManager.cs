@@ -24,6 +24,7 @@ public class GameManager : MonoBehaviour
 
 	[Header("Game Over")]
 	public bool isGameOver;
+	int dragnorbsAddedToPool; // this game's dragnorbs already in currentDragnorbs
 	public GameObject whiteFade;
 	public GameObject fadeToBlack;
 	public GameObject elh;
@@ -133,8 +134,10 @@ public class GameManager : MonoBehaviour
 			isGameOver = true;
 			Time.timeScale = 1;
 
-			// Add the dragnorbs the player collected this game to the pool of total dragnorbs
-			PlayerPrefs.SetInt("currentDragnorbs", PlayerPrefs.GetInt("currentDragnorbs") + ScoreManager.dragnorbsCollected);
+			// Add the dragnorbs the player collected this game, less those an earlier game over of a
+			// continued game already added, to the pool of total dragnorbs
+			PlayerPrefs.SetInt("currentDragnorbs", PlayerPrefs.GetInt("currentDragnorbs") + ScoreManager.dragnorbsCollected - dragnorbsAddedToPool);
+			dragnorbsAddedToPool = ScoreManager.dragnorbsCollected;
 
 			StartCoroutine(TimedGameOver());
 			Achievements.PostScoreToLeaderboard(ScoreManager.scoreManager.currentScore);

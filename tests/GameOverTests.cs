@@ -165,6 +165,7 @@ public class GameOverTests : IDisposable
 
         TimerRunsOut(host);
         Assert.Equal(2, Count("Score submission"));
+        Assert.Equal(ScoreManager.dragnorbsCollected + 10, PlayerPrefs.GetInt("currentDragnorbs"));
         Assert.True(Shown("EndLevelHUD"));
         Assert.False(Shown("Continue Screen"));
     }
