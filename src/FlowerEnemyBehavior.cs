@@ -63,6 +63,6 @@ public class FlowerEnemyBehavior : MonoBehaviour {
 		yield return new WaitForSeconds (1.1f);
 		thisTransform.parent = null;
 		GetComponent<CircleCollider2D> ().enabled = true;
-		child.GetComponent<Animator> ().enabled = false;
+		GetComponent<Animator> ().enabled = false;
 	}
 }

@@ -101,6 +101,10 @@ public class DangerTests
         host.Do("seconds 0.2");
         Assert.True(Gap(petal) < gap);
         Assert.Equal(130f, follower.GetComponentInChildren<Renderer>().material.GetFloat("_HueShift"));
+        host.Do("call flowerPetal EnableCollidersWrapper");
+        host.Do("seconds 1.2");
+        Assert.False(petal.GetComponent<Animator>().enabled);
+        Assert.False(Run.Logged("Exception"));
     }
 
     [Fact]
