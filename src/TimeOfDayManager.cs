@@ -89,6 +89,7 @@ public class TimeOfDayManager : MonoBehaviour {
             if (spriteRenderers[i] == null) {
                 FindBGPalettes();
                 Debug.LogError("Sprite renderer could not be found. Searching scene again for sprite renderers.");
+                return;
             }
             if (isDangerMode && enableDangerMode) {
                 spriteRenderers[i].color = palettes[i].dangerColorPalette.Evaluate (timeOfDay);
