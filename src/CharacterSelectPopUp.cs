@@ -53,14 +53,20 @@ public class CharacterSelectPopUp : MonoBehaviour
             anim.Play("titleSlideOut");
             isShowing = false;
             Camera.main.transform.position += moveOffset;
-            tapAnywhere.enabled = false;
+            if (tapAnywhere != null)
+            {
+                tapAnywhere.enabled = false;
+            }
         }
         else
         {
             anim.Play("titleSlideIn");
             isShowing = true;
             Camera.main.transform.position -= moveOffset;
-            tapAnywhere.enabled = true;
+            if (tapAnywhere != null)
+            {
+                tapAnywhere.enabled = true;
+            }
         }
     }
 
