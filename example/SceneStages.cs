@@ -293,7 +293,7 @@ namespace Example
             Add<LookAt2D>(Go("watcher", s, 6, 0));
             Add<ArcTowards>(Go("comet", s, -8, 8), a => a.targetTransform = dragon.transform);
             Add<ArcTowards2D>(Go("spirit", s, 8, -8), a => a.targetTransform = dragon.transform);
-            Add<DragnorbBob>(Go("bobbing dragnorb", s, 0, 3));
+            Add<DragnorbBob>(Go("bobbing dragnorb", s, -2, 3));
             var rocks = Go("rocks", s, 0, -9);
             for (int i = 0; i < 3; i++)
             {

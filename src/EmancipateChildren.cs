@@ -11,7 +11,7 @@ public class EmancipateChildren : MonoBehaviour {
         thisTransform = GetComponent<Transform>();
         Transform[] children = GetComponentsInChildren<Transform>();
         foreach (Transform child in children) {
-            child.parent = thisTransform;
+            child.parent = thisTransform.parent;
         }
     }
 }

@@ -48,6 +48,15 @@ public class MenuTests
         Assert.Equal(Color.white, Run.Get<Text>("TRAILS Title").color);
         Assert.NotEqual(Color.white, Run.Get<Text>("DRAGONS Title").color);
         Assert.Equal(-950f, Go("Top Bar").transform.position.x, 1);
+
+        // A menu whose tap-anywhere image is left unassigned opens and closes the same way.
+        var camera = Camera.main.transform.position;
+        pop.tapAnywhere = null;
+        Menu("OpenDragonMenu");
+        Assert.True(pop.isShowing && On("Dragon Grid") && Run.Text("Menu Header") == "DRAGONS");
+        Menu("TapAnywhere");
+        Assert.False(pop.isShowing || On("Dragon Grid"));
+        Near(camera, Camera.main.transform.position);
     }
 
     [Fact]
@@ -73,6 +82,14 @@ public class MenuTests
         Assert.Equal(palette.dangerColorPalette.Evaluate(0), sky.color);
         Do("call Child ChangePaletteToSafe", "call sky SetDefaultDayCycleKeys", "click Day Cycle");
         Assert.Equal(Color.red, sky.color);
+
+        // A palette sprite destroyed in play: the next update searches the scene again, the one after colours the rest.
+        var renderers = day.spriteRenderers;
+        int count = renderers.Count;
+        UnityEngine.Object.Destroy(renderers[count - 1].gameObject);
+        Do("seconds 1.1");
+        Assert.False(Run.Logged("Exception"));
+        Assert.Equal(count - 1, day.spriteRenderers.Count);
     }
 
     [Fact]
@@ -169,7 +186,8 @@ public class MenuTests
         Assert.Equal(Mathf.PingPong(time * 3, 2), Go("pulser").transform.localScale.x, 3);
         Assert.Equal(-0.1f * time, Run.Get<Renderer>("clouds").sharedMaterial.mainTextureOffset.x, 3);
         Assert.Contains(Hue("flower bed"), new[] { 0f, 90f, 180f });
-        Assert.True(Go("bird 2").transform.parent.name == "birds" && !On("lantern 0"));
+        Assert.True(Go("bird 2").transform.parent.name == "Scenery" && !On("lantern 0"));
+        Assert.Equal(-2 + Mathf.PingPong(time, 3), Go("bobbing dragnorb").transform.position.x, 3);
         Assert.Equal(9, Run.Get<MeshFilter>("Combined mesh").mesh.vertexCount);
         Do("call seed pod SelfDestruct", "frames 1");
         Assert.True(Go("seed pod") == null && Go("seed 0").transform.parent == null && Run.Get<Collider2D>("seed 0").enabled);
