@@ -110,7 +110,6 @@ public class Achievements : MonoBehaviour
 
     public void ShowAchievements()
     {
-        PlayGamesPlatform.Instance.ShowLeaderboardUI("GPGS_LEADERBOARD_ID");
         Social.ShowAchievementsUI();
     }
 

@@ -56,6 +56,7 @@ public class ServiceTests
         host.Do("click Achievements Button");
         Assert.True(Run.Logged("[social] leaderboards: GPGS_LEADERBOARD_ID 2600"));
         Assert.True(Run.Logged("[social] achievements: Achievement01 100%, GPGS_ACHIEVEMENT_GOT_SPIRIT_ID 100%"));
+        Assert.False(Run.Logged("[play games] leaderboard"));
     }
 
     [Fact]
