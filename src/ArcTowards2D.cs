@@ -33,7 +33,7 @@ public class ArcTowards2D : MonoBehaviour {
         {
             var lookAt = targetTransform.position - thisTransform.position;
             
-            var directionOfMovement = Mathf.Atan2(thisTransform.forward.y, thisTransform.forward.x);
+            var directionOfMovement = Mathf.Atan2(thisTransform.forward.y, thisTransform.forward.x) * Mathf.Rad2Deg;
 
             var directionToTarget = Mathf.Atan2( lookAt.y, lookAt.x ) * Mathf.Rad2Deg; //direction the bullet needs to face to home
 

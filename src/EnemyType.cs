@@ -1,5 +1,6 @@
 using UnityEngine;
 
+[System.Serializable]
 public class EnemyType
 {
     public string name;

@@ -41,5 +41,9 @@ public class ExtraTimePointer : MonoBehaviour
 		{
 			GetComponentInChildren<SpriteRenderer>().enabled = false;
 		}
+		else
+		{
+			GetComponentInChildren<SpriteRenderer>().enabled = true;
+		}
 	}
 }
