@@ -136,7 +136,7 @@ public class CollectableBehavior : MonoBehaviour
     {
         Vector3 targetDir = targetTransform.position - thisTranform.position;
         // The step size is equal to speed times frame time.
-        step = 15f * Time.deltaTime;
+        step = moveSpeed * Time.deltaTime;
 
         Vector3 newDir = Vector3.RotateTowards(thisTranform.forward, targetDir, step, 0.0f);
 

@@ -72,7 +72,7 @@ public class DragonAttackTrail : MonoBehaviour
 
     void OnTriggerEnter2D (Collider2D col)
     {
-        if (col.CompareTag("AttackNode") && col != attackNodes[attackNodes.Count -1].GetComponent<CircleCollider2D>())
+        if (col.CompareTag("AttackNode") && attackNodes.Count > 0 && col != attackNodes[attackNodes.Count -1].GetComponent<CircleCollider2D>())
         {
             SFX.PlaySFX(attackSfx);
 

@@ -27,6 +27,7 @@ public class EnemyDragonBehavior : MonoBehaviour {
 			// If the dragon has a flight pattern, then disable it.
 			if (GetComponent<EnemyDragonFlightPattern> () != null) {
 				GetComponent<EnemyDragonFlightPattern> ().enabled = false;
+				GetComponent<EnemyDragonFlightPattern> ().StopAllCoroutines ();
 			}
 		}
 

@@ -11,7 +11,6 @@ public class EnemySpawner : MonoBehaviour {
 
 	static public EnemySpawner instance;
 
-	Vector3 spawnLocation;
 	Vector3 prevSpawn;
 	StageManager stageManager;
 
@@ -33,7 +32,7 @@ public class EnemySpawner : MonoBehaviour {
                 if (index != -1)
                 {
                     GameObject enemyToSpawn = stageManager.currentStage.enemies.enemies[index].enemyPrefab;
-                    int numToSpawn = Random.Range(stageManager.currentStage.enemies.enemies[index].minClusterNum, stageManager.currentStage.enemies.enemies[index].maxClusterNum);
+                    int numToSpawn = Random.Range(stageManager.currentStage.enemies.enemies[index].minClusterNum, stageManager.currentStage.enemies.enemies[index].maxClusterNum + 1);
 
                     StartCoroutine (SpawnEnemyCluster (enemyToSpawn, index, numToSpawn));
                 }
@@ -43,6 +42,7 @@ public class EnemySpawner : MonoBehaviour {
 
 
 	IEnumerator SpawnEnemyCluster (GameObject enemy, int indexNum, int num = 1) {
+		Vector3 spawnLocation; // each cluster's own, as clusters can overlap during the warning wait
         if (stageManager.currentStage.enemies.enemySpawnPoints.Length > 0)
         {
             if (stageManager.currentStage.spawnEnemiesOnlyWhenWithinRangeOfPlayer)

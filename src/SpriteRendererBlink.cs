@@ -13,6 +13,7 @@ public class SpriteRendererBlink : MonoBehaviour
 
 	void OnEnable()
 	{
+		StopAllCoroutines();
 		StartCoroutine(Blink());
 	}
 

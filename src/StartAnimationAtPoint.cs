@@ -16,6 +16,6 @@ public class StartAnimationAtPoint : MonoBehaviour
 
     void OnEnable()
     {
-        anim.Play(animToPlay, 0, startAtPoint);
+        anim.Play(animToPlay, layer, startAtPoint);
     }
 }
