@@ -97,6 +97,7 @@ public class DragonHit : MonoBehaviour {
     }
 	
 	void OnTriggerEnter2D(Collider2D collider) {
+        bool wasInvincible = isInvincible;
         if (collider.tag == "ElderDragon") {
             if (dragonSpeedBurst.isSpeedBurst && !dragonSpeedBurst.isBerserk) {
                 collider.GetComponent<ElderDragonBehavior>().TakeDamage();
@@ -180,9 +181,9 @@ public class DragonHit : MonoBehaviour {
             collider.GetComponent<ChildBehavior>().ReturnToDragon();
         }
 
-        // Lose time when hit by an enemy.
+        // Lose time when hit by an enemy; an enemy dragon touched while invincible does not hit.
         if (collider.tag == "ElderDragon" || collider.tag == "ChaseBoss" || collider.tag == "EnemyDragon") {
-            if (!dragonSpeedBurst.isBerserk && !dragonSpeedBurst.isSpeedBurst) {
+            if (!dragonSpeedBurst.isBerserk && !dragonSpeedBurst.isSpeedBurst && !(wasInvincible && collider.tag == "EnemyDragon")) {
                 if (timerBehavior == null) { 
                     timerBehavior = (TimerBehavior)FindObjectOfType(typeof(TimerBehavior));
                 }

@@ -13,7 +13,9 @@ public class TargetPointer :MonoBehaviour {
 			target = FindTarget();
 		}
 
-		transform.LookAt(target.transform.position);
+		if(target != null) {
+			transform.LookAt(target.transform.position);
+		}
 	}
 
 	GameObject FindTarget() {

@@ -263,7 +263,7 @@ public class DangerTests
     }
 
     [Fact]
-    public void AHitWhileBoostingOrBerserkCostsNoTimeButOneWhileInvincibleDoes()
+    public void AnEnemyDragonCostsNoTimeWhileBoostingBerserkOrInvincible()
     {
         var host = Still();
         host.Do("call Head StartSpeedBurst");
@@ -280,7 +280,7 @@ public class DangerTests
         Hit.isInvincible = true;
         Spawn(Stages.forest, 1, Head + Vector3.up);
         host.Do("frames 1");
-        Assert.Equal(time - 5, Timer.timeLeft, 0);
+        Assert.Equal(time, Timer.timeLeft, 0);
         Assert.Equal(0, Hit.timesHitByEnemies);
     }
 }
