@@ -1,5 +1,5 @@
-// J7–J12 (danger) through the scene, then the rules they rest on. Enemies are the stages' own
-// prefabs (their enemy lists), placed where a test needs them.
+// Enemies, hits and the child through the scene, then the rules they rest on. Enemies are the
+// stages' own prefabs (their enemy lists), placed where a test needs them.
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -35,7 +35,7 @@ public class DangerTests
     }
 
     [Fact]
-    public void J7_EnemiesAppearByTheStageListItsSpawnPointsAndTheWaves()
+    public void EnemiesAppearByTheStageListItsSpawnPointsAndTheWaves()
     {
         var host = Run.Scene();
         PlayerPrefs.SetInt("firstPlaythrough", 1);
@@ -58,7 +58,7 @@ public class DangerTests
     }
 
     [Fact]
-    public void J8_EachKindMovesItsWay()
+    public void EachKindMovesItsWay()
     {
         var host = Still();
         host.Do("call Head ToggleInvincible");
@@ -108,7 +108,7 @@ public class DangerTests
     }
 
     [Fact]
-    public void J9_AHitKnocksBackCostsTimeEndsTheComboAndThrowsTheChild()
+    public void AHitKnocksBackCostsTimeEndsTheComboAndThrowsTheChild()
     {
         var host = Still();
         var combo = Run.Get<MultiplierBehavior>("MultiplierBehavior");
@@ -136,7 +136,7 @@ public class DangerTests
     }
 
     [Fact]
-    public void J10_TheChildIsSavedByATouchOrLostToItsTimerOrTheGround()
+    public void TheChildIsSavedByATouchOrLostToItsTimerOrTheGround()
     {
         var host = Still();
         host.Do("key Space");
@@ -163,7 +163,7 @@ public class DangerTests
     }
 
     [Fact]
-    public void J11_BoostingIntoAnEnemyBurstsItIntoDragnorbsButBombosBounces()
+    public void BoostingIntoAnEnemyBurstsItIntoDragnorbsButBombosBounces()
     {
         var host = Still();
         host.Do("call Head StartSpeedBurst");
@@ -190,7 +190,7 @@ public class DangerTests
     }
 
     [Fact]
-    public void J12_ClosingALoopExplodesAndItsAreaDestroysEnemiesAndTakesDragnorbs()
+    public void ClosingALoopExplodesAndItsAreaDestroysEnemiesAndTakesDragnorbs()
     {
         var host = PlayTests.Play();
         var trail = Run.Get<DragonAttackTrail>("Head");

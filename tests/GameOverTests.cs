@@ -1,4 +1,4 @@
-// J16–J18 (game over, restart, pause) through the scene, then the rules they rest on.
+// Game over, restart and pause through the scene, then the rules they rest on.
 using System;
 using System.Linq;
 using Example;
@@ -39,7 +39,7 @@ public class GameOverTests : IDisposable
     }
 
     [Fact]
-    public void J16_GameOverShowsTheContinueScreenThenTheResults()
+    public void GameOverShowsTheContinueScreenThenTheResults()
     {
         var host = TimerRunsOut(PlayTests.Play());
         Assert.True(GameManager.gameManager.isGameOver);
@@ -72,7 +72,7 @@ public class GameOverTests : IDisposable
     }
 
     [Fact]
-    public void J17_RestartReloadsTheSceneIntoPlayOrIntoTheMenu()
+    public void RestartReloadsTheSceneIntoPlayOrIntoTheMenu()
     {
         var host = Run.Scene();
         PlayerPrefs.SetInt("firstPlaythrough", 1);
@@ -110,7 +110,7 @@ public class GameOverTests : IDisposable
     }
 
     [Fact]
-    public void J18_PauseStopsTimeShowsThePauseScreenAndItsAdRestoresTheChildTimer()
+    public void PauseStopsTimeShowsThePauseScreenAndItsAdRestoresTheChildTimer()
     {
         var host = PlayTests.Play(RuntimePlatform.Android);
         var childTimer = Run.Get<ChildTimer>("Child Timer");

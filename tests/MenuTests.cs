@@ -1,4 +1,4 @@
-// J23–J28 (menus and look) through the scene, then the rules they rest on.
+// Menus and look through the scene, then the rules they rest on.
 using System;
 using System.Linq;
 using Example;
@@ -20,7 +20,7 @@ public class MenuTests
     static float Hue(string name) => Run.Get<Renderer>(name).sharedMaterial.GetFloat("_HueShift");
 
     [Fact]
-    public void J23_TheCustomizeMenuOpensGridsAndPicksHeadsTrailsAndColours()
+    public void TheCustomizeMenuOpensGridsAndPicksHeadsTrailsAndColours()
     {
         OpenMenu();
         var pop = Run.Get<CharacterSelectPopUp>("MenuManager");
@@ -60,7 +60,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J24_TheDayRunsFromTheClockAndColoursTheBackground()
+    public void TheDayRunsFromTheClockAndColoursTheBackground()
     {
         Title();
         var sky = Run.Get<SpriteRenderer>("sky");
@@ -93,7 +93,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J25_TheIntroAndTheFirstPlayTutorial()
+    public void TheIntroAndTheFirstPlayTutorial()
     {
         IntroBehavior.skipIntro = false;
         host = Run.Scene();
@@ -127,7 +127,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J26_AreasSwitchTheChaseCameraRunsAndTheDragonIsMovedOn()
+    public void AreasSwitchTheChaseCameraRunsAndTheDragonIsMovedOn()
     {
         Title();
         var cam = Camera.main.transform;
@@ -154,7 +154,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J27_VersionFpsWebsiteStageTitleCoinAndStageTrail()
+    public void VersionFpsWebsiteStageTitleCoinAndStageTrail()
     {
         foreach (var (platform, url) in new[] { (RuntimePlatform.Android, "android"), (RuntimePlatform.IPhonePlayer, "ios") })
         {
@@ -175,7 +175,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J28_TheLevelGridThePoolTheAfterburnAndTheScenery()
+    public void TheLevelGridThePoolTheAfterburnAndTheScenery()
     {
         Title();
         var tiles = Go("Level Container").transform.Cast<Transform>().ToList();

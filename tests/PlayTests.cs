@@ -1,4 +1,4 @@
-// J1–J6 (play) through the scene, then the rules they rest on.
+// Play through the scene, then the rules they rest on.
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -18,7 +18,7 @@ public class PlayTests
     static DragonMovement Dragon => DragonMovement.instance;
 
     [Fact]
-    public void J1_PlayStartsTheRun()
+    public void PlayStartsTheRun()
     {
         var host = Run.Scene();
         host.Do("seconds 2");
@@ -37,7 +37,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J2_HoldingTurnsOneWayReleasingTheOther()
+    public void HoldingTurnsOneWayReleasingTheOther()
     {
         var host = Play();
         host.Do("hold");
@@ -50,7 +50,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J3_TheCameraFollowsAndLeavingTheLimitsTurnsTheDragonBack()
+    public void TheCameraFollowsAndLeavingTheLimitsTurnsTheDragonBack()
     {
         var host = Play();
         host.Do("seconds 1");
@@ -70,7 +70,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J4_FlyingThroughDragnorbsScoresAndGrows()
+    public void FlyingThroughDragnorbsScoresAndGrows()
     {
         var host = Play();
         host.Do("seconds 0.9");
@@ -84,7 +84,7 @@ public class PlayTests
     static System.Collections.Generic.List<GameObject> pickUpPool() => DragnorbPooler.current.dragnorbList;
 
     [Fact]
-    public void J5_ABoostRingBurstsSpeedAndCombo()
+    public void ABoostRingBurstsSpeedAndCombo()
     {
         var host = Play();
         host.Do("seconds 1.6");
@@ -104,7 +104,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J6_TheTimerCountsDownGainsTimeAndEndsTheGame()
+    public void TheTimerCountsDownGainsTimeAndEndsTheGame()
     {
         var host = Play();
         host.Do("seconds 1.2");

@@ -1,4 +1,4 @@
-// J13–J15 (progress) through the scene, then the rules they rest on.
+// Stages, areas and bosses through the scene, then the rules they rest on.
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -21,7 +21,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J13_ReachingTheStageScoreFadesIntoTheNextArea()
+    public void ReachingTheStageScoreFadesIntoTheNextArea()
     {
         var host = PlayTests.Play();
         host.Do("seconds 1");
@@ -52,7 +52,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J14_TheLevelCoinLeadsThroughTheResultsToTheNextStage()
+    public void TheLevelCoinLeadsThroughTheResultsToTheNextStage()
     {
         var host = PlayTests.Play();
         host.Do("seconds 1");
@@ -100,7 +100,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J15_TheChaseTheElderDragonAndTheGalaxyBoss()
+    public void TheChaseTheElderDragonAndTheGalaxyBoss()
     {
         var host = PlayTests.Play();
         host.Do("call StageManager SetStage Chase");

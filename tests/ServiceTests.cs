@@ -1,4 +1,4 @@
-// J19–J22 (services: sign-in and boards, purchases, interstitials, returning players) through the
+// Services (sign-in and boards, purchases, interstitials, returning players) through the
 // scene, then the rules under them.
 using System;
 using System.Linq;
@@ -37,7 +37,7 @@ public class ServiceTests
     static void InstalledDaysAgo(int days) => PlayerPrefs.SetString("installDate", TrackLogins.DateTimeToString(DateTime.Now.AddDays(-days)));
 
     [Fact]
-    public void J19_SignInAtStartThenAGameOverPostsTheScoreAndItsMilestones()
+    public void SignInAtStartThenAGameOverPostsTheScoreAndItsMilestones()
     {
         var host = Launch(RuntimePlatform.Android);
         host.Do("seconds 2");
@@ -60,7 +60,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void J20_EveryBuyButtonIsAnsweredUnpaidAndRestoreDependsOnThePlatform()
+    public void EveryBuyButtonIsAnsweredUnpaidAndRestoreDependsOnThePlatform()
     {
         var host = Launch();
         host.Do("seconds 2");
@@ -82,7 +82,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void J21_AnInterstitialIsCachedAtStartAndShownOnCall()
+    public void AnInterstitialIsCachedAtStartAndShownOnCall()
     {
         var host = Launch();
         host.Do("frames 1");
@@ -93,7 +93,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void J22_TheInstallDateIsSavedAndADayLaterTheReturnIsLoggedWithTheSavedTotals()
+    public void TheInstallDateIsSavedAndADayLaterTheReturnIsLoggedWithTheSavedTotals()
     {
         var prefs = Run.Prefs();
         Launch(prefs: prefs).Do("frames 1");
