@@ -71,8 +71,8 @@ public class Afterburn : MonoBehaviour
         // Check if was last afterburn
         if (followTarget == null)
         {
-            var dpd = GetComponentInChildren<DragnorbsUponDestruction>();
-            if (dpd != null)
+            var dragnorbsUponDestruction = GetComponentInChildren<DragnorbsUponDestruction>();
+            if (dragnorbsUponDestruction != null)
             {
                 GetComponentInChildren<DragnorbsUponDestruction>().ExplodeInDragnorbs();
             }

@@ -20,12 +20,12 @@ public class CameraShake : MonoBehaviour
     }
 
     /// <summary>
-    /// Must be started as a coroutine; it makes num changes spaced shakeFrequency seconds apart, so
+    /// Must be started as a coroutine; it makes shakeCount changes spaced shakeFrequency seconds apart, so
     /// the default 10 lasts about 0.5 s.
     /// </summary>
-    public System.Collections.IEnumerator Shake(int num = 10)
+    public System.Collections.IEnumerator Shake(int shakeCount = 10)
     {
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < shakeCount; i++)
         {
             Camera.main.fieldOfView = fov + Random.Range(-shakeSeverity, shakeSeverity);
 

@@ -86,13 +86,13 @@ public class DragonAttackTrail : MonoBehaviour
 
 			Vector2[] colliderPoints = new Vector2[attackNodes.Count-attackNodes.IndexOf(col.gameObject)];
 
-			int x = attackNodes.IndexOf(col.gameObject);
+			int touchedNodeIndex = attackNodes.IndexOf(col.gameObject);
 
 			for (int i = 0; i < colliderPoints.Length; i++)
 			{
 				Vector2 nodePos = new Vector2();
-				nodePos.x = attackNodes[i + x].transform.position.x;
-				nodePos.y = attackNodes[i + x].transform.position.y;
+				nodePos.x = attackNodes[i + touchedNodeIndex].transform.position.x;
+				nodePos.y = attackNodes[i + touchedNodeIndex].transform.position.y;
 				colliderPoints[i] = nodePos;
 			}
 

@@ -139,8 +139,8 @@ public class DragonSpeedBurst : MonoBehaviour {
 
     // StopSpeedBurst
     // Sets burst mode off and turns off the speed effects
-    private void StopSpeedBurst(bool resetSpeedBurstTime = true) {
-        if (resetSpeedBurstTime) { 
+    private void StopSpeedBurst(bool resetBurstSpeed = true) {
+        if (resetBurstSpeed) { 
             currentBurstSpeed = 0f;
         }
         SpeedBurstHueShift.instance.StopHueShift();

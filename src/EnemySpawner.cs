@@ -41,7 +41,7 @@ public class EnemySpawner : MonoBehaviour {
 	}
 
 
-	IEnumerator SpawnEnemyCluster (GameObject enemy, int indexNum, int num = 1) {
+	IEnumerator SpawnEnemyCluster (GameObject enemy, int indexNum, int numToSpawn = 1) {
 		Vector3 spawnLocation; // each cluster's own, as clusters can overlap during the warning wait
         if (stageManager.currentStage.enemies.enemySpawnPoints.Length > 0)
         {
@@ -86,7 +86,7 @@ public class EnemySpawner : MonoBehaviour {
 		}
 
 		bool enemiesWillSpawn = false;
-		for (int i = 0; i < num; i++) {
+		for (int i = 0; i < numToSpawn; i++) {
 			if (thisEnemyTypeNum < stageManager.currentStage.enemies.enemies [indexNum].maxNumOnField || stageManager.currentStage.enemies.enemies [indexNum].maxNumOnField == 0) {
 				if (!enemiesWillSpawn) {
 					GameObject thisWarning = Instantiate (spawnWarning);

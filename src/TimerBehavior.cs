@@ -18,7 +18,7 @@ public class TimerBehavior : MonoBehaviour {
     public AudioClip finalCountdown;
 
     public static TimerBehavior timerBehavior;
-    private int prevInt;
+    private int prevWholeSecond;
 
     void Awake () {
         timerText = GetComponent<Text> ();
@@ -76,8 +76,8 @@ public class TimerBehavior : MonoBehaviour {
     void DisplayText () {
         if(timeLeft <= 10) {
             timerText.color = lessThan10SecondsLeftColor;
-            if (prevInt != (int) timeLeft) {
-                prevInt = (int) timeLeft;
+            if (prevWholeSecond != (int) timeLeft) {
+                prevWholeSecond = (int) timeLeft;
                 SFX.PlaySFX(finalCountdown);
             }
         } else {
