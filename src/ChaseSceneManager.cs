@@ -121,7 +121,7 @@ public class ChaseSceneManager : MonoBehaviour
 			mountainSegments.RemoveAt(0);
 		}
 		mountainSegments.Add(newMountainSegment);
-       if ((GameObject)GameObject.Find("changeToAllRangeMode") != null)
+       if (GameObject.Find("changeToAllRangeMode") != null)
        {
            Transform cameraBoundsStartPoint = GameObject.Find("cameraBoundsStartPoint").transform;
            StageManager.stageManager.currentStage.followSettings.limits.xLimits.x += cameraBoundsStartPoint.position.x;

@@ -45,7 +45,7 @@ public class CollectableManager : MonoBehaviour {
     }
     public void SpawnCollectable(GameObject collectable)
     {
-        GameObject newCollectable = Instantiate(collectable) as GameObject;
+        GameObject newCollectable = Instantiate(collectable);
         Vector3 spawnPoint = GetRandomSpawnPoint();
         while (Vector3.Distance(dragon.transform.position, spawnPoint) < minSpawnRadiusFromDragon)
         {

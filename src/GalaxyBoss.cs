@@ -62,12 +62,12 @@ public class GalaxyBoss : MonoBehaviour
 	IEnumerator SpawnEnemies (GameObject enemyToSpawn, int numToSpawn)
 	{
 		Vector3 spawn = enemySpawnPoint.position;
-		GameObject warning = Instantiate(enemySpawnWarningPrefab) as GameObject;
+		GameObject warning = Instantiate(enemySpawnWarningPrefab);
 		warning.transform.position = spawn;
 		yield return new WaitForSeconds(enemySpawnWarningTime);
 
 		for (int i = 0; i < numToSpawn; i++) {
-			GameObject thisEnemy = Instantiate(enemyToSpawn) as GameObject;
+			GameObject thisEnemy = Instantiate(enemyToSpawn);
 			thisEnemy.transform.position = spawn;
 		}
 	}

@@ -30,7 +30,7 @@ public class LevelManager : MonoBehaviour
 		for (int y = 0; y < levelHeight; y++) {
 			for (int x = 0; x < levelWidth; x++) {
 				GameObject thisTile;
-				thisTile = Instantiate(tilePrefab) as GameObject;
+				thisTile = Instantiate(tilePrefab);
 				thisTile.transform.parent = levelContainer.transform;
 				thisTile.transform.position = new Vector3(x * tileSize, y * -tileSize, 0f) + tileOffset;
 				thisTile.GetComponentInChildren<TextMesh>().text = "(" + x + "," + y + ")";
@@ -38,7 +38,7 @@ public class LevelManager : MonoBehaviour
 					thisTile.GetComponentInChildren<TextMesh>().text += "\nRow End";
 				}
 
-				GameObject thisDragnorbCluster = Instantiate(DecideDragnorbCluster()) as GameObject;
+				GameObject thisDragnorbCluster = Instantiate(DecideDragnorbCluster());
 				thisDragnorbCluster.transform.position = thisTile.transform.position;
 				thisDragnorbCluster.transform.parent = thisTile.transform;
 			}

@@ -142,7 +142,7 @@ public class RandomHoopSpawns : MonoBehaviour
             }
         }
 
-        thisRing = Instantiate(StageManager.stageManager.currentStage.boostRingPrefab) as GameObject;
+        thisRing = Instantiate(StageManager.stageManager.currentStage.boostRingPrefab);
         thisRing.transform.position = newSpawnPoint;
 
         if (StageManager.stageManager.currentStage.ringsHaveRandomRotation)
@@ -174,7 +174,7 @@ public class RandomHoopSpawns : MonoBehaviour
     IEnumerator RespawnRingTimed(Vector3 position, Vector3 rotation, Transform parent)
     {
         yield return new WaitForSeconds(StageManager.stageManager.currentStage.boostRingRespawnTime);
-        GameObject ring = Instantiate(StageManager.stageManager.currentStage.boostRingPrefab) as GameObject;
+        GameObject ring = Instantiate(StageManager.stageManager.currentStage.boostRingPrefab);
         ring.transform.position = position;
         ring.transform.localEulerAngles = rotation;
         ring.transform.parent = parent;

@@ -9,7 +9,7 @@ public class SpawnPrefabs : MonoBehaviour
     void Start()
     {
 		thisTransform = transform;
-		var rPrefab = Instantiate(prefabs[Random.Range(0,prefabs.Length)]) as GameObject;
+		var rPrefab = Instantiate(prefabs[Random.Range(0,prefabs.Length)]);
 		rPrefab.transform.position = thisTransform.position;
 	}
 }
