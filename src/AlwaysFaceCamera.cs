@@ -7,6 +7,6 @@ public class AlwaysFaceCamera : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-        transform.LookAt(Camera.main.transform.transform.position, -Vector3.up);
+        transform.LookAt(Camera.main.transform.position, -Vector3.up);
 	}
 }

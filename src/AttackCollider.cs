@@ -20,7 +20,7 @@ public class AttackCollider {
         attackCollider.layer = 16;
         PolygonCollider2D attackColliderPolygon = (PolygonCollider2D)attackCollider.AddComponent(typeof(PolygonCollider2D));
         Rigidbody2D attackColliderRigidbody = (Rigidbody2D)attackCollider.AddComponent(typeof(Rigidbody2D));
-        DragonAttack attackColliderScript = (DragonAttack)attackCollider.AddComponent(typeof(DragonAttack));
+        attackCollider.AddComponent(typeof(DragonAttack));
         // Zero gravity keeps the body in place; a Rigidbody2D is needed so that trigger contacts
         // are reported.
         attackColliderRigidbody.gravityScale = 0;

@@ -53,6 +53,6 @@ public class CelestialBody : MonoBehaviour {
         }
         // Rotates the parent rather than this object, so the body needs a parent to act as its
         // pivot.
-        transform.parent.transform.eulerAngles = orbit;
+        transform.parent.eulerAngles = orbit;
     }
 }

@@ -115,9 +115,7 @@ public class ScoreManager : MonoBehaviour
 
     private string DisplayScoreText()
     {
-        string text = currentScore.ToString("n0"); //This adds a comma to separate thousands
-
-        return text;
+        return currentScore.ToString("n0"); //This adds a comma to separate thousands
     }
 
     private string DisplayDragnorbsCollectedText()

@@ -96,7 +96,6 @@ public class WaveManager : MonoBehaviour {
 		while (enableWaves == true)
 		{
 			// enableWaves is rechecked only after a full waveLength wait.
-			Tutorial tutorial = (Tutorial)FindObjectOfType(typeof(Tutorial));
 
 			// If this is the first time playing, wait till the first time playing routine is over.
 			while (PlayerPrefs.HasKey("firstPlaythrough") == false)
