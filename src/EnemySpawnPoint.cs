@@ -45,10 +45,10 @@ public class EnemySpawnPoint : MonoBehaviour {
 	}
 
 	IEnumerator SpawnEnemy (Enemy enemyToSpawn) {
-		float distanceFromRadius = Vector3.Distance (transform.position, player.position);
+		float distanceFromPlayer = Vector3.Distance (transform.position, player.position);
 
-		if (enemyToSpawn.spawnIfWithinRadius && !enemyToSpawn.spawnIfOutsideRadius && distanceFromRadius > spawningRadius) yield break;
-		if (enemyToSpawn.spawnIfOutsideRadius && !enemyToSpawn.spawnIfWithinRadius && distanceFromRadius < spawningRadius) yield break;
+		if (enemyToSpawn.spawnIfWithinRadius && !enemyToSpawn.spawnIfOutsideRadius && distanceFromPlayer > spawningRadius) yield break;
+		if (enemyToSpawn.spawnIfOutsideRadius && !enemyToSpawn.spawnIfWithinRadius && distanceFromPlayer < spawningRadius) yield break;
 		if (!enemyToSpawn.spawnIfWithinRadius && !enemyToSpawn.spawnIfOutsideRadius) yield break;
 
 		// Check if the number of that type has exceeded the maxNumberOnField. If the maxNumberOnField is 0, then don't check.
