@@ -74,7 +74,7 @@ public class Afterburn : MonoBehaviour
             var dragnorbsUponDestruction = GetComponentInChildren<DragnorbsUponDestruction>();
             if (dragnorbsUponDestruction != null)
             {
-                GetComponentInChildren<DragnorbsUponDestruction>().ExplodeInDragnorbs();
+                dragnorbsUponDestruction.ExplodeInDragnorbs();
             }
             Destroy(gameObject);
         }
